@@ -136,6 +136,7 @@ namespace DAFlow
                 }
                 if (mimeType != "text/html" && mimeType != "text/javascript")
                 {
+                    rep.Close();
                     return "";
                 }
 
@@ -174,6 +175,7 @@ namespace DAFlow
                 Stream resStream = this.rep.GetResponseStream();
                 StreamReader resStreamReader = new StreamReader(resStream, cp);
                 string rs = resStreamReader.ReadToEnd();
+                resStreamReader.Close();
                 // A charset declared inside the decoded page overrides whatever the headers gave.
                 Regex charsetReg = new Regex(@"charset\b\s*=\s*(?<charset>[^""|^'']*)");
                 if (charsetReg.IsMatch(rs))
@@ -194,6 +196,7 @@ namespace DAFlow
                     resStream = this.rep.GetResponseStream();
                     resStreamReader = new StreamReader(resStream, cp);
                     rs = resStreamReader.ReadToEnd();
+                    resStreamReader.Close();
                 }
                 
                 return rs;
