@@ -177,7 +177,7 @@ namespace DAFlow
                 string rs = resStreamReader.ReadToEnd();
                 resStreamReader.Close();
                 // A charset declared inside the decoded page overrides whatever the headers gave.
-                Regex charsetReg = new Regex(@"charset\b\s*=\s*(?<charset>[^""|^'']*)");
+                Regex charsetReg = new Regex(@"charset\b\s*=\s*[""']?(?<charset>[^""|^'']*)");
                 if (charsetReg.IsMatch(rs))
                 {
                     charact = charsetReg.Match(rs).Groups["charset"].Value;
@@ -203,7 +203,8 @@ namespace DAFlow
             }
             catch
             {
-
+                if (this.rep != null)
+                    this.rep.Close();
                 // Any failure, including an unknown encoding name, yields an empty string, which
                 // GetMiddleString turns into empty results.
                 return "";

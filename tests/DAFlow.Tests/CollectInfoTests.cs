@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,7 +12,8 @@ namespace DAFlow.Tests
         [InlineData("item.taobao.com/item.htm", "纯棉白色短袖T恤 男款", "青石小铺")]
         // The seller marker holding ".*" reaches over the line between label and link.
         [InlineData("detail.tmall.com/item.htm", "不锈钢保温杯 500毫升", "远山家居旗舰店")]
-        // No ">掌柜：" marker: the seller comes from data-nick and the title is not taken.
+        // No ">掌柜：" marker: the seller comes from data-nick and the title is not taken. The page
+        // names its charset GBK in a quoted meta charset.
         [InlineData("shop.taobao.com/index.htm", null, "青石小铺")]
         public void CollectsTitleAndSellerByHost(string page, string shopKey, string bossName)
         {
@@ -23,16 +25,19 @@ namespace DAFlow.Tests
             }
         }
 
-        [Fact]
-        public void CollectsFromOneHostAgainAndAgain()
+        [Theory]
+        [InlineData("text/html", "青石小铺")]
+        // An unknown charset in the header fails the collect, whose answer must still be closed.
+        [InlineData("text/html; charset=nonesuch", "")]
+        public void CollectsFromOneHostAgainAndAgain(string contentType, string bossName)
         {
             // Each collect of the GBK page fetches twice; an answer left open would hold one of
-            // the host's two connections until the request times out.
-            using (MarketServer server = new MarketServer("item.taobao.com/item.htm"))
+            // the host's two connections until the request times out after 100 s.
+            using (MarketServer server = new MarketServer("item.taobao.com/item.htm", contentType))
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    Assert.Equal("青石小铺", new CollectInfo(server.Url + "item.taobao.com/item.htm").BossName);
+                    Assert.True(Task.Run(() => Assert.Equal(bossName, new CollectInfo(server.Url + "item.taobao.com/item.htm").BossName)).Wait(30000));
                 }
             }
         }

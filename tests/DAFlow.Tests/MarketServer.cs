@@ -1,6 +1,6 @@
 /*
  * Serves one page of stubs/market on 127.0.0.1, under any address asked of it, plain or through a
- * proxy, with the Content-Type header the test gives and no charset in it.
+ * proxy, with the Content-Type header the test gives, by default text/html with no charset.
  */
 using System;
 using System.IO;
