@@ -122,12 +122,13 @@ namespace DAFlow
                 this.req.Method = "GET";
                 this.req.Timeout = Timeout;
                 this.req.UserAgent = "Mozilla/5.0 (Windows; U; Windows NT 5.2; zh-CN; rv:1.9.1.4) Gecko/20091016 Firefox/3.5.4 (.NET CLR 3.5.30729)";
+                this.req.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
                 charact = "";
                 this.rep = this.req.GetResponse() as HttpWebResponse;
                 Encoding cp = Encoding.UTF8;
 
                 string mimeType = "";
-                mimeType = rep.ContentType;
+                mimeType = rep.ContentType.ToLower();
                 // Only the media type before any parameter is compared, so "text/html;
                 // charset=gbk" is compared as "text/html".
                 if (mimeType.IndexOf(";") > -1)
@@ -192,6 +193,7 @@ namespace DAFlow
                     this.req.Method = "GET";
                     this.req.Timeout = Timeout;
                     this.req.UserAgent = "Mozilla/5.0 (Windows; U; Windows NT 5.2; zh-CN; rv:1.9.1.4) Gecko/20091016 Firefox/3.5.4 (.NET CLR 3.5.30729)";
+                    this.req.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
                     this.rep = this.req.GetResponse() as HttpWebResponse;
                     resStream = this.rep.GetResponseStream();
                     resStreamReader = new StreamReader(resStream, cp);

@@ -93,27 +93,31 @@ namespace DAFlow
         /// </summary>
         public static string ShowInputBox(string Title, string Text, string DefaultValue)
         {
-            InputBox box = new InputBox();
-            box.Text = Title;
-            box.labelText.Text = Text;
-            DialogResult result = box.ShowDialog();
-            if (result == DialogResult.OK)
-                return box.textboxValue.Text;
-            else
-                return DefaultValue;
+            using (InputBox box = new InputBox())
+            {
+                box.Text = Title;
+                box.labelText.Text = Text;
+                DialogResult result = box.ShowDialog();
+                if (result == DialogResult.OK)
+                    return box.textboxValue.Text;
+                else
+                    return DefaultValue;
+            }
         }
 
         public static string ShowInputBox(string Title, string Text, string DefaultValue, bool OnlyNumeric)
         {
-            InputBox box = new InputBox();
-            box.Text = Title;
-            box.labelText.Text = Text;
-            box.onlyNumeric = OnlyNumeric;
-            DialogResult result = box.ShowDialog();
-            if (result == DialogResult.OK)
-                return box.textboxValue.Text;
-            else
-                return DefaultValue;
+            using (InputBox box = new InputBox())
+            {
+                box.Text = Title;
+                box.labelText.Text = Text;
+                box.onlyNumeric = OnlyNumeric;
+                DialogResult result = box.ShowDialog();
+                if (result == DialogResult.OK)
+                    return box.textboxValue.Text;
+                else
+                    return DefaultValue;
+            }
         }
 
         private void buttonOK_Click(object sender, EventArgs e)
