@@ -127,13 +127,12 @@ namespace DAFlow
                 this.rep = this.req.GetResponse() as HttpWebResponse;
                 Encoding cp = Encoding.UTF8;
 
-                string mimeType = "";
-                mimeType = rep.ContentType.ToLower();
+                string mimeType = rep.ContentType.ToLower();
                 // Only the media type before any parameter is compared, so "text/html;
                 // charset=gbk" is compared as "text/html".
                 if (mimeType.IndexOf(";") > -1)
                 {
-                    mimeType = mimeType.Split(';')[0].Trim().ToLower();
+                    mimeType = mimeType.Split(';')[0].Trim();
                 }
                 if (mimeType != "text/html" && mimeType != "text/javascript")
                 {
